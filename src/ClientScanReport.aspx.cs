@@ -12,6 +12,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Drawing.Imaging;
 using DALRITRO.Common;
+using SC.Common;
 using System.Collections.Generic;
 using ApiClients.SCWebServiceApi.SCWebServiceProxy;
 using System.Globalization;

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.DataVisualization.Charting;
 using DALRITRO.Common;
+using SC.Common;
 using System.Collections.Generic;
 using ApiClients.SCWebServiceApi.SCWebServiceProxy;
 using System.Globalization;

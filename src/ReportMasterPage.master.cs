@@ -12,7 +12,6 @@ using System.Web.Services;
 using Microsoft.Web.Services3;
 using Microsoft.Web.Services3.Security;
 using Microsoft.Web.Services3.Security.Tokens;
-using Microsoft.Web.Services3.Messaging;
 using System.Web.Management;
 
 public partial class ReportMasterPage : System.Web.UI.MasterPage

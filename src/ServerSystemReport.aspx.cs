@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebServiceCls;
 using ApiClients.SCWebServiceApi.SCWebServiceProxy;
 using SC.Common;
 /// <summary>
@@ -79,7 +78,7 @@ public partial class reports_ServerSystemReport : System.Web.UI.Page
             // space; spaces are turned back into '+' so the id matches what the server issued. A
             // missing cid throws NullReferenceException, which the SoapException handler below
             // does not catch.
-            ServerSystemStatusInfo info1 = WebServiceCls.WebServiceHelper.GetServerSystemStatus(Request.QueryString["cid"].Replace(" ", "+"), dt, cilentGroupInfo, !isAutoRefreshReport);
+            ServerSystemStatusInfo info1 = WebServiceHelper.GetServerSystemStatus(Request.QueryString["cid"].Replace(" ", "+"), dt, cilentGroupInfo, !isAutoRefreshReport);
             if (info1 == null)
             {
                 this.labelCpuUsage.Text = " ";

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
 using ApiClients.SCWebServiceApi.SCWebServiceProxy;
-using Microsoft.Web.Services3.Messaging;
 using System.Web.Services.Protocols;
 using SC.Common;
 using System.Web.UI.DataVisualization.Charting;

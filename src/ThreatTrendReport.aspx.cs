@@ -8,6 +8,7 @@ using System.Web.UI.DataVisualization.Charting;
 using System.Collections.Generic;
 using System.Web.Services.Protocols;
 using DALRITRO.Common;
+using SC.Common;
 using System.Web.UI.HtmlControls;
 using System.Globalization;
 using System;
