@@ -166,11 +166,21 @@ public class Site : IDisposable
     }
 
     /// <summary>
+    /// The opening tag of the element whose id ends with the given one.
+    /// </summary>
+    public static string Tag(string html, string id)
+    {
+        Match match = Regex.Match(html, "<[^<]*id=\"(?:[^\"]*_)?" + id + "\"[^>]*>");
+        Assert.True(match.Success, id + " is not on the page");
+        return match.Value;
+    }
+
+    /// <summary>
     /// A chart's titles and its rows as "legend|value|label", or null when it is not rendered.
     /// </summary>
     public static string[] Chart(string html, string id)
     {
-        Match chart = Regex.Match(html, "id=\"[^\"]*_" + id + "\"[^>]*>((?:<div>.*?</div>)*)((?:<table>.*?</table>)*)</div>", RegexOptions.Singleline);
+        Match chart = Regex.Match(html, "id=\"[^\"]*_" + id + "\"[^>]*>\\s*((?:<div>.*?</div>)*)((?:<table>.*?</table>)*)\\s*</div>", RegexOptions.Singleline);
         if (!chart.Success) return null;
         return Regex.Matches(chart.Groups[1].Value, "<div>(.*?)</div>").Cast<Match>().Select(m => m.Groups[1].Value)
             .Concat(Regex.Matches(chart.Groups[2].Value, "<tr[^>]*><td[^>]*>(.*?)</td><td>(.*?)</td><td[^>]*>(.*?)</td></tr>").Cast<Match>()
