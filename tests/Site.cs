@@ -38,12 +38,14 @@ public class Site : IDisposable
         listener.Start();
         Port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        server = Process.Start(new ProcessStartInfo("setsid", string.Format("{0}/start.sh {1} {2}", repo, Port, site))
+        ProcessStartInfo start = new ProcessStartInfo("setsid", string.Format("{0}/start.sh {1} {2}", repo, Port, site))
         {
             UseShellExecute = false,
             RedirectStandardOutput = true,
             RedirectStandardError = true
-        });
+        };
+        start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
+        server = Process.Start(start);
         server.OutputDataReceived += (s, e) => { };
         server.ErrorDataReceived += (s, e) => { };
         server.BeginOutputReadLine();
@@ -186,6 +188,23 @@ public class Site : IDisposable
             .Concat(Regex.Matches(chart.Groups[2].Value, "<tr[^>]*><td[^>]*>(.*?)</td><td>(.*?)</td><td[^>]*>(.*?)</td></tr>").Cast<Match>()
                 .Select(m => m.Groups[1].Value + "|" + m.Groups[2].Value + "|" + m.Groups[3].Value))
             .Select(WebUtility.HtmlDecode).ToArray();
+    }
+
+    /// <summary>
+    /// The rows of a list or grid, each its cells' text joined by "|" (header cells left out), or
+    /// null when it is not rendered.
+    /// </summary>
+    public static string[] Rows(string html, string id)
+    {
+        Match list = Regex.Match(html, "<table[^>]* id=\"[^\"]*_" + id + "\"");
+        if (!list.Success) return null;
+        Match tag = Regex.Match(html.Substring(list.Index), "</?table");
+        for (int depth = 1; depth > 0; depth += tag.Value == "<table" ? 1 : -1)
+            tag = tag.NextMatch();
+        return Regex.Matches(html.Substring(list.Index, tag.Index), "<tr[^>]*>((?:(?!<tr|<table).)*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+            .Select(row => Regex.Matches(row.Groups[1].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
+                .Select(cell => Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[^>]*>", "")), "\\s+", " ").Trim()))
+            .Where(cells => cells.Any()).Select(cells => string.Join("|", cells)).ToArray();
     }
 
     public void Dispose()
