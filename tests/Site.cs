@@ -168,6 +168,16 @@ public class Site : IDisposable
     }
 
     /// <summary>
+    /// The value of the input whose id ends with the given one.
+    /// </summary>
+    public static string Value(string html, string id)
+    {
+        Match match = Regex.Match(html, "<input[^>]* id=\"(?:[^\"]*_)?" + id + "\"[^>]* value=\"([^\"]*)\"");
+        Assert.True(match.Success, id + " is not on the page");
+        return WebUtility.HtmlDecode(match.Groups[1].Value);
+    }
+
+    /// <summary>
     /// The opening tag of the element whose id ends with the given one.
     /// </summary>
     public static string Tag(string html, string id)
@@ -203,7 +213,7 @@ public class Site : IDisposable
             tag = tag.NextMatch();
         return Regex.Matches(html.Substring(list.Index, tag.Index), "<tr[^>]*>((?:(?!<tr|<table).)*?)</tr>", RegexOptions.Singleline).Cast<Match>()
             .Select(row => Regex.Matches(row.Groups[1].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
-                .Select(cell => Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[^>]*>", "")), "\\s+", " ").Trim()))
+                .Select(cell => Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[/a-zA-Z](?:[^>\"]|\"[^\"]*\")*>", "")), "\\s+", " ").Trim()))
             .Where(cells => cells.Any()).Select(cells => string.Join("|", cells)).ToArray();
     }
 
