@@ -206,7 +206,7 @@ public class Site : IDisposable
     /// </summary>
     public static string[] Rows(string html, string id)
     {
-        Match list = Regex.Match(html, "<table[^>]* id=\"[^\"]*_" + id + "\"");
+        Match list = Regex.Match(html, "<table[^>]* id=\"(?:[^\"]*_)?" + id + "\"");
         if (!list.Success) return null;
         Match tag = Regex.Match(html.Substring(list.Index), "</?table");
         for (int depth = 1; depth > 0; depth += tag.Value == "<table" ? 1 : -1)
@@ -243,14 +243,25 @@ public class Browser
     }
 
     /// <summary>
-    /// Posts the page's form back to its url with its hidden fields and the given ones.
+    /// Posts the page's form back to its url with its hidden and text fields and the given ones.
     /// </summary>
     public string PostBack(string url, string html, params string[] fields)
     {
-        Dictionary<string, string> values = Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\"").Cast<Match>()
-            .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+        Dictionary<string, string> values = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+        {
+            string type = Attribute(input.Value, "type");
+            if (type == "hidden" || type == "text")
+                values[Attribute(input.Value, "name")] = WebUtility.HtmlDecode(Attribute(input.Value, "value") ?? "");
+        }
         for (int i = 0; i < fields.Length; i += 2)
             values[fields[i]] = fields[i + 1];
         return client.PostAsync(url, new FormUrlEncodedContent(values)).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    private static string Attribute(string tag, string name)
+    {
+        Match match = Regex.Match(tag, " " + name + "=\"([^\"]*)\"");
+        return match.Success ? match.Groups[1].Value : null;
     }
 }
