@@ -44,6 +44,7 @@ public class Site : IDisposable
             RedirectStandardOutput = true,
             RedirectStandardError = true
         };
+        // Dates are shown as the console's en-US users see them.
         start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
         server = Process.Start(start);
         server.OutputDataReceived += (s, e) => { };
