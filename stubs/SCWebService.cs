@@ -32,7 +32,7 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
             XElement data = Load();
             XElement status = LatestStatus(data, queryDate);
             if (status == null) return null;
-            List<XElement> clients = Clients(data, group, isContainsChild).Where(c => Time(c, "RegisterTime") <= queryDate).ToList();
+            List<XElement> clients = RegisteredClients(data, queryDate, group, isContainsChild).ToList();
             List<XElement> mbamClients = clients.Where(c => (bool)c.Attribute("Mbam")).ToList();
             List<XElement> targets = Targets(data, group, isContainsChild).Where(t => Time(t.Parent, "IssueTime") <= queryDate).ToList();
             string newest = NewestVersion(data);
@@ -138,12 +138,12 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
             XElement data = Load();
             return MachinesWithThreat(data, filter).Skip((indexPage - 1) * pageRows).Take(pageRows).Select(machine =>
             {
-                XElement client = data.Elements("Client").First(c => (string)c.Attribute("HostName") == machine.Key);
+                XElement client = ClientNamed(data, machine.Key);
                 return new ThreatOnMachineStatisticsInfo
                 {
                     HostName = machine.Key,
                     IPAddress = (string)client.Attribute("IPAddress"),
-                    GroupName = GroupName(data, client),
+                    GroupName = GroupName(data, (Guid)client.Attribute("GroupID")),
                     Number = machine.Count(),
                     LastDetectionTime = machine.Max(d => Time(d, "Time"))
                 };
@@ -190,7 +190,7 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
             XElement data = Load();
             return GroupIDs(data, group, isContainsChild).Select(id => new SimpleStatisticInfo
             {
-                Name = (string)data.Elements("Group").First(g => (Guid)g.Attribute("ID") == id).Attribute("Name"),
+                Name = GroupName(data, id),
                 Number = RegisteredClients(data, queryDate, new ClientGroupInfo { ID = id }, false).Count()
             }).ToArray();
         }
@@ -216,13 +216,13 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
                 .Where(t => t.Attribute("FinishTime") == null || Time(t, "FinishTime") > endTime)
                 .OrderBy(t => (int)t.Parent.Attribute("ID")).Select(t =>
                 {
-                    XElement client = data.Elements("Client").First(c => (string)c.Attribute("HostName") == (string)t.Attribute("HostName"));
+                    XElement client = ClientNamed(data, (string)t.Attribute("HostName"));
                     return new ClientCommandStatisticInfo
                     {
                         CommandID = (int)t.Parent.Attribute("ID"),
                         HostName = (string)t.Attribute("HostName"),
                         IPAddress = (string)client.Attribute("IPAddress"),
-                        GroupName = GroupName(data, client),
+                        GroupName = GroupName(data, (Guid)client.Attribute("GroupID")),
                         IssueTime = Time(t.Parent, "IssueTime"),
                         CommandType = (string)t.Parent.Attribute("Type")
                     };
@@ -325,9 +325,19 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
             return RegisteredClients(data, queryDate, group, isContainsChild).Where(c => (bool)c.Attribute("Mbam"));
         }
 
-        private static string GroupName(XElement data, XElement client)
+        private static string GroupName(XElement data, Guid id)
         {
-            return (string)data.Elements("Group").First(g => (Guid)g.Attribute("ID") == (Guid)client.Attribute("GroupID")).Attribute("Name");
+            return (string)data.Elements("Group").First(g => (Guid)g.Attribute("ID") == id).Attribute("Name");
+        }
+
+        private static XElement ClientNamed(XElement data, string hostName)
+        {
+            return data.Elements("Client").First(c => (string)c.Attribute("HostName") == hostName);
+        }
+
+        private static HashSet<string> HostNames(XElement data, ClientGroupInfo group, bool isContainsChild)
+        {
+            return new HashSet<string>(Clients(data, group, isContainsChild).Select(c => (string)c.Attribute("HostName")));
         }
 
         private static bool IsOnline(XElement client, DateTime time)
@@ -342,7 +352,7 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
 
         private static IEnumerable<XElement> Targets(XElement data, ClientGroupInfo group, bool isContainsChild)
         {
-            HashSet<string> hosts = new HashSet<string>(Clients(data, group, isContainsChild).Select(c => (string)c.Attribute("HostName")));
+            HashSet<string> hosts = HostNames(data, group, isContainsChild);
             return data.Elements("Command").Elements("Target").Where(t => hosts.Contains((string)t.Attribute("HostName")));
         }
 
@@ -353,7 +363,7 @@ namespace ApiClients.SCWebServiceApi.SCWebServiceProxy
 
         private static List<XElement> Detections(XElement data, DateTime startTime, DateTime endTime, ClientGroupInfo group, bool isContainsChild, bool exploit)
         {
-            HashSet<string> hosts = new HashSet<string>(Clients(data, group, isContainsChild).Select(c => (string)c.Attribute("HostName")));
+            HashSet<string> hosts = HostNames(data, group, isContainsChild);
             return data.Elements("Detection").Where(d => (bool)d.Attribute("Exploit") == exploit && hosts.Contains((string)d.Attribute("HostName"))
                 && Time(d, "Time") >= startTime && Time(d, "Time") <= endTime).ToList();
         }
