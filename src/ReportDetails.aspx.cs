@@ -154,14 +154,14 @@ public partial class reports_ReportDetails : System.Web.UI.Page
 			Response.Write(AppHelper.OutputReport(exp.Message));
 			Response.End();
 		}
-		if (NowPage < 1) NowPage = 1;
-		// This clamp is done before the lower one, so when TotalPage is 0 the page ends up at 0.
 		if (NowPage > TotalPage) NowPage = TotalPage;
+		if (NowPage < 1) NowPage = 1;
 		Fiter.HostName = this.hdBox.Value.Trim();
 		BindThreatsDetail();
 	}
 	protected void searchButton_Click(object sender, ImageClickEventArgs e)
 	{
+		NowPage = 1;
 		Fiter.HostName = this.hdBox.Value.Trim();
 		BindThreatsDetail();
 	}
@@ -229,6 +229,7 @@ public partial class reports_ReportDetails : System.Web.UI.Page
 	}
 	protected void Search_Click(object sender, EventArgs e)
 	{
+		NowPage = 1;
 		Fiter.HostName = this.hdBox.Value.Trim();
 		BindThreatsDetail();
 	}

@@ -35,7 +35,6 @@ public partial class ReportMasterPage : System.Web.UI.MasterPage
                 if (Application["OnlyForTest"] == null)
                 {
                     Application["OnlyForTest"] = onlyfortest;
-                    return;
                 }
             }
             string cid = Request.QueryString["cid"];

@@ -217,9 +217,13 @@ public partial class reports_ThreatTrendReport : System.Web.UI.Page
                 int sn1 = System.Convert.ToInt32(strarr1[1]);
                 int syear = System.Convert.ToInt32(strarr1[0]) - System.Convert.ToInt32(strarr[0]);
                 // This is the number of weeks between the first and last returned week, counting
-                // each year as 52 weeks. For example, first "Y.50" and last "Y+1.03" gives 3 + 52
-                // - 50 = 5, so 6 slots are created below.
+                // each year as 52 weeks, and one more for a year with 53 week-ending Saturdays (one
+                // that starts on a Saturday, or a leap year that starts on a Friday). For example,
+                // first "Y.50" and last "Y+1.03" of a 52-week year Y gives 3 + 52 - 50 = 5, so 6
+                // slots are created below.
                 int scount = sn1 + syear * 52 - sn;
+                for (int y = System.Convert.ToInt32(strarr[0]); y < System.Convert.ToInt32(strarr1[0]); y++)
+                    if (new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Saturday || (DateTime.IsLeapYear(y) && new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Friday)) scount++;
                
                 for (int i = 0; i < scount + 1; i++)
                 {
@@ -406,9 +410,11 @@ public partial class reports_ThreatTrendReport : System.Web.UI.Page
                 string[] strarr1 = WeekList[WeekList.Count - 1].Name.Split(".".ToCharArray());
                 int sn1 = System.Convert.ToInt32(strarr1[1]);
                 int syear = System.Convert.ToInt32(strarr1[0]) - System.Convert.ToInt32(strarr[0]);
-                // Same 52-weeks-per-year span as in the threat chart. The name-filling and merge
-                // steps below mirror threattendbind.
+                // Same week span as in the threat chart. The name-filling and merge steps below
+                // mirror threattendbind.
                 int scount = sn1 + syear * 52 - sn;
+                for (int y = System.Convert.ToInt32(strarr[0]); y < System.Convert.ToInt32(strarr1[0]); y++)
+                    if (new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Saturday || (DateTime.IsLeapYear(y) && new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Friday)) scount++;
                 
                 for (int i = 0; i < scount + 1; i++)
                 {

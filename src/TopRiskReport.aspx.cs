@@ -60,10 +60,9 @@ public partial class reports_TopRiskReport : System.Web.UI.Page
             this.entime.Value = etime;
             this.cid.Value = Session["Console"].ToString();
             this.un.Value = Session["UserName"].ToString();
-            this.up.Value = Session["UserPass"].ToString();
 
             string s = Request.Url.ToString();
-            string strHear = s.Substring(0, s.IndexOf("TopRiskReport.aspx"));
+            string strHear = s.Substring(0, s.IndexOf("TopRiskReport.aspx", StringComparison.OrdinalIgnoreCase));
             this.reportAddress.Value = strHear;
 
             Boolean.TryParse(Request.QueryString["showMbae"], out showMbae);

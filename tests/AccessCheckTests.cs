@@ -31,8 +31,9 @@ public class AccessCheckTests
     }
 
     [Fact]
-    public void ALinkWithoutUserNameIsRefused()
+    public void ALinkWithoutUserNameIsRefusedWithOrWithoutTheTestParameter()
     {
+        Assert.Contains(ThroughConsole, site.Open("ServerSystemReport.aspx", "endtime=12/1/2026&un=&onlyfortest=1"));
         Assert.Contains(ThroughConsole, site.Open("ServerSystemReport.aspx", "endtime=12/1/2026&un="));
     }
 

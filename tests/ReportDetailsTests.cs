@@ -43,6 +43,7 @@ public class ReportDetailsTests
         string next = console.PostBack(link, html, "NextBtn", "Next");
         Assert.Equal("Total Records: 25, 21-25 listed", Site.Text(next, "lb_ListInfo"));
         Assert.Equal("HOST-21|1|12/2/2026 10:00:00 AM", Site.Rows(next, "DataList4")[0]);
+        Assert.Equal(10, Site.Rows(console.PostBack(link, next, "hdBox", "HOST-1", "searchButton.x", "1", "searchButton.y", "1"), "DataList4").Length);
 
         string filtered = console.PostBack(link, html, "FilterBox", "HOST-1", "hdBox", "HOST-1", "__EVENTTARGET", "FilterBox");
         Assert.Equal("Total Records: 10, 1-10 listed", Site.Text(filtered, "lb_ListInfo"));

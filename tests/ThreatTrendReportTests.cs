@@ -30,6 +30,20 @@ public class ThreatTrendReportTests
     }
 
     [Fact]
+    public void KeepsTheOldestWeekAcrossAYearWithFiftyThreeSaturdays()
+    {
+        site.Write(Site.Client("HOST-A", registered: "2022-01-01T00:00:00"),
+            Site.Detection("2022-12-05T10:00:00", "HOST-A", "Trojan.X"), Site.Detection("2023-01-10T10:00:00", "HOST-A", "Trojan.X"),
+            Site.Detection("2022-12-06T10:00:00", "HOST-A", "Exploit.Z", true), Site.Detection("2023-01-11T10:00:00", "HOST-A", "Exploit.Z", true));
+        string html = site.Open("ThreatTrendReport.aspx", "starttime=12/4/2022&endtime=1/14/2023&showMbam=true&showMbae=true");
+        foreach (string list in new[] { "DataList1", "DataList2" })
+        {
+            string[] weeks = Site.Rows(html, list);
+            Assert.Equal(new[] { "1 (12/4/2022 - 12/10/2022)|1", "6 (1/8/2023 - 1/14/2023)|1" }, new[] { weeks[0], weeks[weeks.Length - 1] });
+        }
+    }
+
+    [Fact]
     public void HidesTheSectionsOfAProductNotShownAndTheListsWithoutDetections()
     {
         site.Write(Site.Client("HOST-A"));

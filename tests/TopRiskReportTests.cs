@@ -42,6 +42,7 @@ public class TopRiskReportTests
         Assert.Equal("12/1/2026", Site.Value(html, "sttime"));
         Assert.Equal("12/10/2026", Site.Value(html, "entime"));
         Assert.Equal(site.Url(""), Site.Value(html, "reportAddress"));
+        Assert.DoesNotContain("value=\"secret\"", html);
     }
 
     [Fact]
