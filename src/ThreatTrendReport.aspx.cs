@@ -115,6 +115,15 @@ public partial class reports_ThreatTrendReport : System.Web.UI.Page
         threattendbind(startTime, endTime);
     }
     /// <summary>
+    /// A year has 53 week-ending Saturdays when it starts on a Saturday, or is a leap year that
+    /// starts on a Friday.
+    /// </summary>
+    private static bool HasFiftyThreeSaturdays(int year)
+    {
+        DayOfWeek firstDay = new DateTime(year, 1, 1).DayOfWeek;
+        return firstDay == DayOfWeek.Saturday || (DateTime.IsLeapYear(year) && firstDay == DayOfWeek.Friday);
+    }
+    /// <summary>
     /// This returns a two-digit week number in which week 1 ends on the first Saturday of the year.
     /// For example, if January 1 is a Wednesday, day 10 gives 10 - 4 = 6 and lands in week "02".
     /// Dates in the first partial week return "01".
@@ -217,13 +226,12 @@ public partial class reports_ThreatTrendReport : System.Web.UI.Page
                 int sn1 = System.Convert.ToInt32(strarr1[1]);
                 int syear = System.Convert.ToInt32(strarr1[0]) - System.Convert.ToInt32(strarr[0]);
                 // This is the number of weeks between the first and last returned week, counting
-                // each year as 52 weeks, and one more for a year with 53 week-ending Saturdays (one
-                // that starts on a Saturday, or a leap year that starts on a Friday). For example,
-                // first "Y.50" and last "Y+1.03" of a 52-week year Y gives 3 + 52 - 50 = 5, so 6
-                // slots are created below.
+                // each year as 52 weeks, and one more for a year with 53 week-ending Saturdays. For
+                // example, first "Y.50" and last "Y+1.03" of a 52-week year Y gives 3 + 52 - 50 = 5,
+                // so 6 slots are created below.
                 int scount = sn1 + syear * 52 - sn;
                 for (int y = System.Convert.ToInt32(strarr[0]); y < System.Convert.ToInt32(strarr1[0]); y++)
-                    if (new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Saturday || (DateTime.IsLeapYear(y) && new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Friday)) scount++;
+                    if (HasFiftyThreeSaturdays(y)) scount++;
                
                 for (int i = 0; i < scount + 1; i++)
                 {
@@ -414,7 +422,7 @@ public partial class reports_ThreatTrendReport : System.Web.UI.Page
                 // mirror threattendbind.
                 int scount = sn1 + syear * 52 - sn;
                 for (int y = System.Convert.ToInt32(strarr[0]); y < System.Convert.ToInt32(strarr1[0]); y++)
-                    if (new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Saturday || (DateTime.IsLeapYear(y) && new DateTime(y, 1, 1).DayOfWeek == DayOfWeek.Friday)) scount++;
+                    if (HasFiftyThreeSaturdays(y)) scount++;
                 
                 for (int i = 0; i < scount + 1; i++)
                 {
